@@ -64,7 +64,7 @@ public static class Boot
         var card = Make("Card", templates.transform, 0, 0).AddComponent<TinderCard>();
         card.nameText = Text("Name", card.transform, 0, 80);
         card.descriptionText = Text("Description", card.transform, 0, -80);
-        card.picture = Art(Make("Picture", card.transform, 0, 0), "", 100, 100);
+        card.picture = Art(Make("Picture", card.transform, 0, 0), "picture", 100, 100);
         card.name = "Alex, 24";
         card.description = "Keeps every password on a sticky note.";
         card.face = new Texture2D(100, 100);
