@@ -57,11 +57,10 @@ static class Program
                 Host.Run(Number(words[1]));
                 break;
             case "look":
-                var camera = Camera.main.transform.position;
                 foreach(var r in UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.isVisible))
                 {
-                    var p = r.transform.position;
-                    Console.WriteLine("{0}: {1} at {2:0}, {3:0}", r.gameObject.name, r.sprite?.name, p.x - camera.x + 400, p.y - camera.y + 300);
+                    var p = Camera.main.WorldToScreenPoint(r.transform.position);
+                    Console.WriteLine("{0}: {1} at {2:0}, {3:0}", r.gameObject.name, r.sprite?.name, p.x, p.y);
                 }
                 break;
             default:

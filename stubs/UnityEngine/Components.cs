@@ -15,6 +15,11 @@ namespace UnityEngine
         {
             return new Vector3(p.x - 400 + transform.position.x, p.y - 300 + transform.position.y, p.z);
         }
+
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            return new Vector3(p.x + 400 - transform.position.x, p.y + 300 - transform.position.y, p.z);
+        }
     }
 
     public class SpriteRenderer : Component
