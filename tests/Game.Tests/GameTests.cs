@@ -147,6 +147,7 @@ public class GameTests
     public void SpaceInvadersWinsOnlyOnAHitInTheLastFifthOfTheTime()
     {
         StartGame();
+        var rest = Camera.main.transform.position;
         Open(3);
         var sub = Find<Submarine>();
         var ship = Find<Spaceship>();
@@ -166,6 +167,13 @@ public class GameTests
             Host.Frame();
         }
         Assert.True(Shake.instance.shaking > 0);
+        Host.Frame();
+        Assert.NotEqual(rest, Camera.main.transform.position);
+        for(int i = 0; i < 60 && Shake.instance.shaking > 0; i++)
+        {
+            Host.Frame();
+        }
+        Assert.Equal(rest, Camera.main.transform.position);
 
         Computer.instance.minigameTimeLeft = 6.2f;
         Host.Run(1.1f);
