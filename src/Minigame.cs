@@ -1,12 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
-
-
-
-
 using System;
 
-// summary: Base class for minigames that have settings and can be stopped
+/// <summary>
+/// Base class for minigames that have settings and can be stopped.
+/// </summary>
 public abstract class Minigame : MonoBehaviour
 {
     /// <summary>
@@ -49,6 +47,8 @@ public abstract class Minigame : MonoBehaviour
 
     }
 
-    // summary: Stop the minigame
+    /// <summary>
+    /// Stops the minigame.
+    /// </summary>
     public abstract void StopMinigame();
 }
