@@ -44,7 +44,7 @@ public class HackerTyperMinigame : Minigame
             keysHit++;
         }
         // For example, 37 keys out of 100 shows 37%.
-        float percent = (float)keysHit/(float)keysToHit;
+        float percent = (float)keysHit/keysToHit;
 
         if(percent >= 1)
         {
